@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 
 namespace Calculator
@@ -15,6 +16,16 @@ namespace Calculator
          protected override bool ProcessKeyMessage(ref Message m)
          {
              return ProcessKeyEventArgs(ref m);
+         }
+
+         /// <summary>
+         /// Mono's picker raises only ValueChanged on a new value; TextChanged is raised too, so
+         /// the handlers of its text run.
+         /// </summary>
+         protected override void OnValueChanged(EventArgs eventargs)
+         {
+             base.OnValueChanged(eventargs);
+             OnTextChanged(eventargs);
          }
     }
 }
