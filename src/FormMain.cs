@@ -657,6 +657,8 @@ namespace Calculator
                 MessageBox.Show("箱子总数不匹配, 请检查.", "警告!", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
+            // Mono's grid is not told of the days and amounts Calc wrote into the rows.
+            GridDetail.Invalidate();
 
             // For MAERSK the calculator's amount is already in RMB, matching the "小计(RMB)" column
             // header. No rate is applied and the USD boxes stay hidden.
