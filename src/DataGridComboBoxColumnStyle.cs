@@ -41,6 +41,9 @@ namespace Calculator
 
         private void ComboBox_SelectedIndexChanged(object sender, EventArgs e)
         {
+            // Binding the list selects its first item too, which is no pick.
+            if (!comboBox.Visible)
+                return;
             isEditing = true;
             ColumnStartedEditing(comboBox);
         }
@@ -76,7 +79,6 @@ namespace Calculator
         protected override void Edit(CurrencyManager source, int rowNum, Rectangle bounds, bool readOnly, string displayText, bool cellIsVisible)
         {
             comboBox.SelectedValue = GetColumnValueAtRow(source, rowNum);
-            isEditing = false;
             comboBox.Bounds = bounds;
             comboBox.Visible = cellIsVisible;
             comboBox.Focus();
