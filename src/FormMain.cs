@@ -676,6 +676,8 @@ namespace Calculator
             else
             {
                 TxtBAmtUS.Text = amt.ToString("N");
+                if (TxtBRate.Text == "")
+                    TxtBRate.Text = RATE.ToString();
                 // The undiscounted RMB total uses TxtBRate. The discounted total below uses
                 // TxtRate, which TxtBRate_TextChanged keeps equal to it.
                 double amt1 = amt * Double.Parse(TxtBRate.Text);

@@ -219,6 +219,11 @@ namespace Calculator.Tests
             Find<CheckBox>("chkSpecialDays").Checked = true;
             SetText("TxtFreeDays", "x");
             Assert.Equal("", Text("TxtFreeDays"));
+
+            // A cleared rate is put back to the default when 计算 reads it.
+            SetText("TxtBRate", "");
+            Calc();
+            Assert.Equal(8.15.ToString(), Text("TxtBRate"));
         }
 
         [Fact]
