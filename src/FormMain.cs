@@ -705,12 +705,12 @@ namespace Calculator
             // Writing Text raises TextChanged again. The second pass gets text that already
             // parses, or the default, and returns it unchanged, so the loop stops. This handler
             // also serves the grid's case-number cells.
-            tx.Text = NumCheck(tx.Text, "0");
+            tx.Text = IntCheck(tx.Text, "0");
         }
 
         private void TxtFreeDays_TextChanged(object sender, System.EventArgs e)
         {
-            TxtFreeDays.Text = NumCheck(TxtFreeDays.Text);
+            TxtFreeDays.Text = IntCheck(TxtFreeDays.Text, "");
         }
 
         private void TxtDiscount_TextChanged(object sender, System.EventArgs e)
@@ -740,6 +740,17 @@ namespace Calculator
         private String NumCheck(String str)
         {
             return NumCheck(str, "");
+        }
+
+        /// <summary>
+        /// NumCheck for the boxes that 计算 reads with Int32.Parse, so a decimal falls back too.
+        /// </summary>
+        private String IntCheck(String str, String def)
+        {
+            int n;
+            if (str == "" || Int32.TryParse(str, out n))
+                return str;
+            return def;
         }
 
         private void TxtDate_TextChanged(object sender, System.EventArgs e)

@@ -220,6 +220,14 @@ namespace Calculator.Tests
             SetText("TxtFreeDays", "x");
             Assert.Equal("", Text("TxtFreeDays"));
 
+            // Counts and free days are read as whole numbers, so a decimal falls back too.
+            SetText("TxtCases", "2.5");
+            Assert.Equal("0", Text("TxtCases"));
+            count.Text = "2.5";
+            Assert.Equal("0", count.Text);
+            SetText("TxtFreeDays", "2.5");
+            Assert.Equal("", Text("TxtFreeDays"));
+
             // A cleared rate is put back to the default when 计算 reads it.
             SetText("TxtBRate", "");
             Calc();
