@@ -815,7 +815,7 @@ namespace Calculator
             // The header widths here also set the padding for each row, so changing a header
             // string shifts its column.
             String dtst1 = "滞留天数  ";
-            str = str + tpst + tpst1 + dtst + dtst1 + "小计(USD)   \r\n";
+            str = str + tpst + tpst1 + dtst + dtst1 + (type == Formula.TYPE.MAERSK ? "小计(RMB)   \r\n" : "小计(USD)   \r\n");
             str += "---------------------------------------------------------------\r\n";
             foreach (DataRow dr in DTableDetail.Rows)
             {
