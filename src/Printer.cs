@@ -62,6 +62,8 @@ namespace Calculator
                     printDoc.PrinterSettings = settings;
                 printDoc.PrintPage += new PrintPageEventHandler(pd_PrintPage);
                 printDoc.Print();
+                printDoc.Dispose();
+                printFont.Dispose();
             }
             catch (System.Exception ex)
             {
