@@ -27,9 +27,9 @@ namespace Calculator
             foreach (DataRow dRow in dTable.Rows)
             {
 
-                int ccase, caseType;
-                caseType = int.Parse(dRow[1].ToString());
-                ccase = int.Parse(dRow[0].ToString());
+                int typeNo, count;
+                count = int.Parse(dRow[1].ToString());
+                typeNo = int.Parse(dRow[0].ToString());
                 TimeSpan days = DateTime.Parse(dRow[2].ToString()) - aDate;
                 double daysLeft = days.TotalDays;
 
@@ -45,14 +45,14 @@ namespace Calculator
                     // Free days are the larger of fDuration and the table's value. Overshooting
                     // makes daysLeft negative, which ends the loop.
                     if (x == 0)
-                        days2Use = fDuration > CaseCost[ccase, x, 0] ? fDuration : CaseCost[ccase, x, 0];
+                        days2Use = fDuration > CaseCost[typeNo, x, 0] ? fDuration : CaseCost[typeNo, x, 0];
                     else if (x == Costs - 1)
                         days2Use = daysLeft;
                     else
-                        days2Use = daysLeft > CaseCost[ccase, x, 0] ? CaseCost[ccase, x, 0] : daysLeft;
+                        days2Use = daysLeft > CaseCost[typeNo, x, 0] ? CaseCost[typeNo, x, 0] : daysLeft;
                     // Example for Normal row 0, 35 days, count 2: 10 free, 10×5×2=100,
                     // 15×10×2=300, total 400.
-                    itotal += days2Use * CaseCost[ccase, x, 1] * caseType;
+                    itotal += days2Use * CaseCost[typeNo, x, 1] * count;
                     daysLeft -= days2Use;
                 }
 
