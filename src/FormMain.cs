@@ -141,13 +141,13 @@ namespace Calculator
 	        // A return date picked before the arrival date is reset to the arrival date.
 	        Datest.customDateTimePicker1.TextChanged += new System.EventHandler(this.TxtDate_TextChanged);
             ts.GridColumnStyles.Add(Datest);
-            DataGridTextBoxColumn Datest1 = new DataGridTextBoxColumn();
-            Datest1.Alignment = HorizontalAlignment.Right;
-            Datest1.MappingName = "Dates";
-            Datest1.HeaderText = "滞留天数";
-            Datest1.ReadOnly = true;            
-            Datest1.Width = 60;
-            ts.GridColumnStyles.Add(Datest1);                        
+            DataGridTextBoxColumn Daysst = new DataGridTextBoxColumn();
+            Daysst.Alignment = HorizontalAlignment.Right;
+            Daysst.MappingName = "Dates";
+            Daysst.HeaderText = "滞留天数";
+            Daysst.ReadOnly = true;            
+            Daysst.Width = 60;
+            ts.GridColumnStyles.Add(Daysst);                        
             DataGridTextBoxColumn Amtst = new DataGridTextBoxColumn();
             Amtst.Alignment = HorizontalAlignment.Right;
             Amtst.MappingName = "Amount";
@@ -809,25 +809,25 @@ namespace Calculator
             }
             str += "\r\n";
             str += "\r\n\r\n***************************详细***************************\r\n";
-            String tpst = "箱数          ";
-            String tpst1 = "箱型                               ";
-            String dtst = "还箱日期          ";
+            String numberHeader = "箱数          ";
+            String typeHeader = "箱型                               ";
+            String dateHeader = "还箱日期          ";
             // The header widths here also set the padding for each row, so changing a header
             // string shifts its column.
-            String dtst1 = "滞留天数  ";
-            str = str + tpst + tpst1 + dtst + dtst1 + (type == Formula.TYPE.MAERSK ? "小计(RMB)   \r\n" : "小计(USD)   \r\n");
+            String daysHeader = "滞留天数  ";
+            str = str + numberHeader + typeHeader + dateHeader + daysHeader + (type == Formula.TYPE.MAERSK ? "小计(RMB)   \r\n" : "小计(USD)   \r\n");
             str += "---------------------------------------------------------------\r\n";
             foreach (DataRow dr in DTableDetail.Rows)
             {
                 // Row columns by index: 0 Type, 1 Number, 2 Return Date, 3 Dates, 4 Amount. The
                 // order must follow ResetTable.
-                str = str + dr[1].ToString() + GetSpaces(tpst.Length, dr[1].ToString().Length);
-                int casenum = Int32.Parse(dr[0].ToString());
+                str = str + dr[1].ToString() + GetSpaces(numberHeader.Length, dr[1].ToString().Length);
+                int typeNo = Int32.Parse(dr[0].ToString());
                 // CaseTypes is indexed by the row's Type value.
-                str = str + calculator.CaseTypes[casenum].DisplayName + GetSpaces(tpst1.Length, calculator.CaseTypes[casenum].DisplayName.Length);
+                str = str + calculator.CaseTypes[typeNo].DisplayName + GetSpaces(typeHeader.Length, calculator.CaseTypes[typeNo].DisplayName.Length);
                 DateTime retdt = DateTime.Parse(dr[2].ToString());
-                str = str + retdt.ToShortDateString() + GetSpaces(dtst.Length, retdt.ToShortDateString().Length);
-                str = str + dr[3].ToString() + GetSpaces(dtst1.Length, dr[3].ToString().Length);
+                str = str + retdt.ToShortDateString() + GetSpaces(dateHeader.Length, retdt.ToShortDateString().Length);
+                str = str + dr[3].ToString() + GetSpaces(daysHeader.Length, dr[3].ToString().Length);
                 str = str + dr[4].ToString() + "\r\n";
             }
             str += "\r\n\r\n\r\n\r\n\r\n\r\n***************************总价***************************\r\n";
