@@ -729,7 +729,7 @@ namespace Calculator
                 return str;
             try
             {
-                double s = Double.Parse(str);
+                Double.Parse(str);
                 return str;
             }
             catch (Exception)
@@ -756,7 +756,7 @@ namespace Calculator
         private void TxtDate_TextChanged(object sender, System.EventArgs e)
         {
             DateTimePicker tx = (DateTimePicker)sender;
-            DateTime arr=DateTime.Parse(TxtArrival.Text.ToString());
+            DateTime arr=DateTime.Parse(TxtArrival.Text);
             DateTime dt = DateTime.Parse(tx.Text);
             // A negative difference means the return date is earlier than the arrival date. A
             // same-day return is left as it is.

@@ -29,7 +29,6 @@ namespace Calculator
 
         private void pd_PrintPage(object sender, PrintPageEventArgs ev)
         {
-            float linesPerPage = 0;
             float yPos = 0;
             int count = 0;
             float leftMargin = ev.MarginBounds.Left;
@@ -37,7 +36,6 @@ namespace Calculator
             string nextPage = null;
 
 
-            linesPerPage = ev.MarginBounds.Height / printFont.GetHeight(ev.Graphics);
             // count stays 0, so the whole text starts at the top margin and is drawn from a point,
             // without wrapping at the right margin.
             yPos = topMargin + (count * printFont.GetHeight(ev.Graphics));
