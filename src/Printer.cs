@@ -27,7 +27,7 @@ namespace Calculator
 
         }
 
-        private void pd_PrintPage(object sender, PrintPageEventArgs ev)
+        private void printDoc_PrintPage(object sender, PrintPageEventArgs ev)
         {
             float yPos = 0;
             int count = 0;
@@ -58,7 +58,7 @@ namespace Calculator
                 // is used.
                 if (settings != null)
                     printDoc.PrinterSettings = settings;
-                printDoc.PrintPage += new PrintPageEventHandler(pd_PrintPage);
+                printDoc.PrintPage += new PrintPageEventHandler(printDoc_PrintPage);
                 printDoc.Print();
                 printDoc.Dispose();
                 printFont.Dispose();
